@@ -178,7 +178,7 @@ public class SystemMgr : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// The winner gets 1, the loser 0 and both get 2 on a tie; only a winner's or a tied score can
+	/// The winner gets 0, the loser 1 and both get 2 on a tie; only a winner's or a tied score can
 	/// set a new high score.
 	/// </summary>
 	IEnumerator GameResult()
@@ -197,8 +197,8 @@ public class SystemMgr : MonoBehaviour
 		
 		if( _scoreP1 > _scoreP2 )
 		{
-			_gameSystemP1.GameResult(1);
-			_gameSystemP2.GameResult(0);
+			_gameSystemP1.GameResult(0);
+			_gameSystemP2.GameResult(1);
 			_winCountP1++;
 			
 			if(_highScore < _scoreP1) 
@@ -213,8 +213,8 @@ public class SystemMgr : MonoBehaviour
 		
 		if( _scoreP1 < _scoreP2 )
 		{
-			_gameSystemP1.GameResult(0);
-			_gameSystemP2.GameResult(1);
+			_gameSystemP1.GameResult(1);
+			_gameSystemP2.GameResult(0);
 			_winCountP2++;
 			
 			if(_highScore < _scoreP2) 
