@@ -461,6 +461,7 @@ public class GameSystem : MonoBehaviour {
 		if(cnt > 3){
 			int shotCount = cnt - 3;
 			_gameScore += (shotCount * 10);
+			GameScoreUpdate();
 			
 			BombCharge(shotCount);
 			ActionTextShow(shotCount);
@@ -836,11 +837,11 @@ public class GameSystem : MonoBehaviour {
 		}
 	}
 	void DoShapeEffect(){
-		// The effects from the previous tick are destroyed; the list keeps the destroyed entries,
-		// so it grows with every tick.
+		// The effects from the previous tick are destroyed and the list is emptied for this tick's.
 		foreach(GameObject _obj in _currentParticleEffets){
 			Destroy(_obj);
 		}
+		_currentParticleEffets.Clear();
 		
 		for(int i = 0 ; i <= 2 ; i++){
 			string _itemTag = string.Empty;

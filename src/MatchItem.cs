@@ -30,8 +30,12 @@ public class MatchItem : MonoBehaviour, IDragHandler, IPointerUpHandler, IPointe
 	#region MetOd
 	
 	void Start(){
-		// Static event; a destroyed tile stays subscribed because it never unsubscribes.
+		// Static event; the tile unsubscribes when it is destroyed.
 		SystemMgr._selectCheck += SelectCheck;
+	}
+	
+	void OnDestroy(){
+		SystemMgr._selectCheck -= SelectCheck;
 	}
 	
 	void SelectCheck(int _num, int _x, int _y){

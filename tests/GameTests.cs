@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -32,6 +33,13 @@ public class GameTests {
 	static MatchItem[] Tiles(int n) {
 		return GameObject.FindGameObjectsWithTag(n == 1 ? "MatchItem_A" : "MatchItem_B").Select(g => g.GetComponent<MatchItem>()).ToArray();
 	}
+
+	// State the scripts keep to themselves, for the faults that show only there.
+	static T Hidden<T>(Type type, object owner, string name) {
+		return (T)type.GetField(name, BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance).GetValue(owner);
+	}
+
+	static int SelectSubscribers() { return Hidden<Delegate>(typeof(SystemMgr), null, "_selectCheck").GetInvocationList().Length; }
 
 	static MatchItem Tile(int n, int x, int y) { return Tiles(n).Single(t => t.point.x == x && t.point.y == y); }
 
@@ -126,6 +134,8 @@ public class GameTests {
 		Assert.False(Banner.visible);
 		Do("wait 1.1");
 		Assert.True(Shown("FxStar_P1(Clone)") && Shown("FxStar_P2(Clone)"));
+		Do("wait 1");
+		Assert.Equal(3, Hidden<System.Collections.ArrayList>(typeof(GameSystem), Side(1), "_currentParticleEffets").Count);
 	}
 
 	[Fact]
@@ -160,6 +170,7 @@ public class GameTests {
 		Do("swipe 1 0 0 right", "wait 0.5");
 		Assert.True(a == null);
 		AssertSettled(1);
+		Assert.Equal(72, SelectSubscribers());
 		Assert.True(HasMove(Board(1)));
 	}
 
