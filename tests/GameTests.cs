@@ -39,8 +39,6 @@ public class GameTests {
 		return (T)type.GetField(name, BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance).GetValue(owner);
 	}
 
-	static int SelectSubscribers() { return Hidden<Delegate>(typeof(SystemMgr), null, "_selectCheck").GetInvocationList().Length; }
-
 	static MatchItem Tile(int n, int x, int y) { return Tiles(n).Single(t => t.point.x == x && t.point.y == y); }
 
 	static void StartRound() {
@@ -170,7 +168,7 @@ public class GameTests {
 		Do("swipe 1 0 0 right", "wait 0.5");
 		Assert.True(a == null);
 		AssertSettled(1);
-		Assert.Equal(72, SelectSubscribers());
+		Assert.Equal(72, Hidden<Delegate>(typeof(SystemMgr), null, "_selectCheck").GetInvocationList().Length);
 		Assert.True(HasMove(Board(1)));
 	}
 
