@@ -64,8 +64,8 @@ public class GameSystem : MonoBehaviour {
 	public void InitTileGrid(){
 		
 		// Rerolled by GamePlayStart until the board has no ready-made match.
-		for(int x = 0; x < 6; x++){
-			for(int y = 0; y < 6; y++){
+		for(int x = 0; x < Data.tileWidth; x++){
+			for(int y = 0; y < Data.tileHeight; y++){
 				//Create a dummy data with randomized tile type
 				cells[x, y] = new Cell();
 				cells[x, y].SetRandomTile(6); //6ea
@@ -79,8 +79,8 @@ public class GameSystem : MonoBehaviour {
 	public void DisplayTileGrid(){
 		tiles = new List<MatchItem>();
 		
-		for(int x = 0; x < 6; x++){
-			for(int y = 0; y < 6; y++){
+		for(int x = 0; x < Data.tileWidth; x++){
+			for(int y = 0; y < Data.tileHeight; y++){
 				//Get the tile type for the grid
 				int type = (int)cells[x, y].cellType;
 				// Cells must be non-empty here, or type - 1 becomes -1 and indexes outside the
@@ -115,8 +115,8 @@ public class GameSystem : MonoBehaviour {
 	
 	public void CreateTileGrid(){
 		
-		for(int x = 0; x < 6; x++){
-			for(int y = 0; y < 6; y++){
+		for(int x = 0; x < Data.tileWidth; x++){
+			for(int y = 0; y < Data.tileHeight; y++){
 				cells[x, y] = new Cell();
 			}
 		}
@@ -276,10 +276,10 @@ public class GameSystem : MonoBehaviour {
 	void DoEmptyDown(){
 		
 		// BOTTOM4 UP
-		for(int x = 0; x < 6; x++){
+		for(int x = 0; x < Data.tileWidth; x++){
 			// Scanning from the top, each empty cell is bubbled up to row 0 by repeated swaps,
 			// leaving the tiles above it shifted down one row.
-			for(int y = 0; y < 6; y++){
+			for(int y = 0; y < Data.tileHeight; y++){
 				Cell cell = cells[x, y];
 				if(!cell.IsEmpty) continue;
 				
