@@ -219,8 +219,7 @@ public class GameSystem : MonoBehaviour {
 				cells[x, y] = cells[x + 1, y];
 				cells[x + 1, y] = temp;
 				
-				Dictionary<TilePoint, Data.TileTypes> matches = new Dictionary<TilePoint, Data.TileTypes>();
-				matches = FindMatch(cells);
+				Dictionary<TilePoint, Data.TileTypes> matches = FindMatch(cells);
 					
 				if(matches.Count > 0){
 						
@@ -250,8 +249,7 @@ public class GameSystem : MonoBehaviour {
 				cells[x, y] = cells[x, y + 1];
 				cells[x, y + 1] = temp;
 				
-				Dictionary<TilePoint, Data.TileTypes> matches = new Dictionary<TilePoint, Data.TileTypes>();
-				matches = FindMatch(cells);
+				Dictionary<TilePoint, Data.TileTypes> matches = FindMatch(cells);
 					
 				if(matches.Count > 0){
 						
@@ -433,7 +431,6 @@ public class GameSystem : MonoBehaviour {
 			//Sound_Match.
 			_audioSource.Play();
 			
-			int type = (int)item.cell.cellType;
 			item.cell.cellType = Data.TileTypes.Empty;
 			
 			//Ball Image Disable
