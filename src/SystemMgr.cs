@@ -61,7 +61,7 @@ public class SystemMgr : MonoBehaviour
 		
 		
 		// Round length comes from the lobby's PlayTime setting; a missing key gives 0.
-		_defultTime = (float)PlayerPrefs.GetInt("PlayTime");
+		_defultTime = PlayerPrefs.GetInt("PlayTime");
 		_playTime = _defultTime;					
 		
 		// The "###" format prints 0 as an empty string, so a zero time shows only the colour tag.
