@@ -99,14 +99,14 @@ public class GpsMgr : MonoBehaviour {
 	void MyScoreUpdate()
 	{
 		// GetInt returns 0 when no high score is stored yet, so 0 is submitted.
-		int _mData = PlayerPrefs.GetInt("HighScore");
-		submitScore(_lbHighestLevelName,_mData);
+		int _highScore = PlayerPrefs.GetInt("HighScore");
+		submitScore(_lbHighestLevelName,_highScore);
 	}
 	
 	void showHighestLevel()
 	{
-		int _mData = PlayerPrefs.GetInt("HighScore");
-		submitScore(_lbHighestLevelName,_mData);
+		int _highScore = PlayerPrefs.GetInt("HighScore");
+		submitScore(_lbHighestLevelName,_highScore);
     	showLeaderBoard(_lbHighestLevelName);
 	}
 	
